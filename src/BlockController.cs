@@ -174,9 +174,9 @@ public class BlockController : MonoSingleton<BlockController>
             {
                 foreach (Transform child in transform)
                 {
-                    // Exact comparison here, unlike the epsilon checks elsewhere; any child
-                    // (block, special, coin) on the safe row ends the game.
-                    if (child.position == safeBlockPos)
+                    // Exact comparison here, unlike the epsilon checks elsewhere; only a block on
+                    // the safe row ends the game, pickups scroll on to the dead zone.
+                    if (child.position == safeBlockPos && child.CompareTag("Block"))
                     {
                         isGameOver = true;
                         break;

@@ -367,6 +367,9 @@ public class GameController : MonoSingleton<GameController>
 
 		RequestInterstitial();
 		RequestRewardedVideo();
+		// The video object is shared, so its handlers are added once here, not with each request.
+		rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
+		rewardBasedVideo.OnAdClosed += HandleRewardBasedVideoClosed;
 		rewardButton.onClick.AddListener(ShowRewardVideo);
 	}
 
@@ -416,16 +419,13 @@ public class GameController : MonoSingleton<GameController>
 		string adUnitId = "YOUR_ADMOB_REWARDED_AD_UNIT_ID";
 
 		rewardBasedVideo = RewardBasedVideoAd.Instance;
-		rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
-        rewardBasedVideo.OnAdClosed += HandleRewardBasedVideoClosed;
 		AdRequest request = new AdRequest.Builder().AddTestDevice("YOUR_TEST_DEVICE_ID_1").AddTestDevice("YOUR_TEST_DEVICE_ID_2").Build();
 		rewardBasedVideo.LoadAd(request, adUnitId);
 	}
 
 	public void HandleRewardBasedVideoClosed(object sender, EventArgs args)
     {
-        // Another rewarded video is requested after each close, so one is ready next time. Each
-        // request adds the handlers again.
+        // Another rewarded video is requested after each close, so one is ready next time.
         RequestRewardedVideo();
     }
 
@@ -869,23 +869,28 @@ public class GameController : MonoSingleton<GameController>
 			// before it opened.
 			currTimescale = Time.timeScale;
 			Time.timeScale = 0.0f;
-			foreach(GameObject prodObj in GameObject.FindGameObjectsWithTag("Product"))
-			{
-				BallProduct prod = prodObj.GetComponent<BallProduct>();
-				if(activeBall == prod.ProductName)
-				{
-					prod.ToggleOutline(true);
-				}
-				else
-				{
-					prod.ToggleOutline(false);
-				}
-			}
+			RefreshProductOutlines();
 		}
 		else
 		{
 			enableAim = true;
 			Time.timeScale = currTimescale;
+		}
+	}
+
+	public void RefreshProductOutlines()
+	{
+		foreach(GameObject prodObj in GameObject.FindGameObjectsWithTag("Product"))
+		{
+			BallProduct prod = prodObj.GetComponent<BallProduct>();
+			if(activeBall == prod.ProductName)
+			{
+				prod.ToggleOutline(true);
+			}
+			else
+			{
+				prod.ToggleOutline(false);
+			}
 		}
 	}
 
@@ -1026,22 +1031,7 @@ public class GameController : MonoSingleton<GameController>
 				{
 					if(data.activeBall == p.name)
 					{
-						activeBall = p.name;
-						if(p.type == "BALL_COLOUR")
-						{
-							ColorUtility.TryParseHtmlString(p.attributes["colour"], out ballColour);
-							SetBallColour(ballColour);
-							SetBallSprite(MonoSingleton<GameController>.Instance.ballSprites[0]);
-						}
-						else if(p.type == "BALL_SPR")
-						{
-							SetBallColour(Color.white);
-							int index;
-							// If the index fails to parse, it becomes 0 and the first sprite is
-							// used.
-							int.TryParse(p.attributes["index"], out index);
-							SetBallSprite(MonoSingleton<GameController>.Instance.ballSprites[index]);
-						}
+						ApplyProduct(p);
 					}
 				}
 			}
@@ -1054,5 +1044,25 @@ public class GameController : MonoSingleton<GameController>
 		//Load Coins
 		SaveLoad.LoadCoins();
 		MonoSingleton<PiggyBank>.Instance.BankCurrency = SaveLoad.currency;
+	}
+
+	public void ApplyProduct(Product p)
+	{
+		activeBall = p.name;
+		if(p.type == "BALL_COLOUR")
+		{
+			ColorUtility.TryParseHtmlString(p.attributes["colour"], out ballColour);
+			SetBallColour(ballColour);
+			SetBallSprite(MonoSingleton<GameController>.Instance.ballSprites[0]);
+		}
+		else if(p.type == "BALL_SPR")
+		{
+			SetBallColour(Color.white);
+			int index;
+			// If the index fails to parse, it becomes 0 and the first sprite is
+			// used.
+			int.TryParse(p.attributes["index"], out index);
+			SetBallSprite(MonoSingleton<GameController>.Instance.ballSprites[index]);
+		}
 	}
 }
