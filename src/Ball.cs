@@ -34,7 +34,9 @@ public class Ball : MonoBehaviour
         Rb.gravityScale = 0f;
         if (isExtra)
         {
+            // Extra balls arc down under gravity, so a sideways shot still reaches the floor.
             Show();
+            Rb.gravityScale = 1f;
             Rb.velocity = velocity;
         }
         else

@@ -77,5 +77,7 @@ public abstract class GameTest
 
     protected static List<Ball> Balls() { return Find("Balls").transform.Cast<Transform>().Select(t => t.GetComponent<Ball>()).ToList(); }
 
+    protected static string Text(string name) { return Find(name).GetComponent<UnityEngine.UI.Text>().text; }
+
     protected static Vector3 Row(string name, int index = 0) { return grid.BlockPositionsDict[name][index]; }
 }
