@@ -74,7 +74,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool activeSelf { get; private set; } = true;
         public Transform transform { get; private set; }
-        public GameObject gameObject { get { return this; } }
 
         public GameObject() : this("New Game Object") { }
 

@@ -39,29 +39,23 @@ namespace UnityEngine.UI
         public Color color = Color.white;
     }
 
-    // Events belong to their component: a copy made by Instantiate (MemberwiseClone) gets its own
-    // empty event, as Unity does not copy listeners added at run time.
     public class Button : MonoBehaviour
     {
         public class ButtonClickedEvent : UnityEvent { }
-        ButtonClickedEvent click; Button clickOwner;
-        public ButtonClickedEvent onClick
-        {
-            get { if (!ReferenceEquals(clickOwner, this)) { click = new ButtonClickedEvent(); clickOwner = this; } return click; }
-            set { click = value; clickOwner = this; }
-        }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
         public bool interactable = true;
+
+        // A copy made by Instantiate keeps none of the listeners added at run time.
+        internal override void Cloned() { onClick = new ButtonClickedEvent(); }
     }
 
     public class Toggle : MonoBehaviour
     {
         public class ToggleEvent : UnityEvent<bool> { }
-        ToggleEvent changed; Toggle changedOwner;
-        public ToggleEvent onValueChanged
-        {
-            get { if (!ReferenceEquals(changedOwner, this)) { changed = new ToggleEvent(); changedOwner = this; } return changed; }
-            set { changed = value; changedOwner = this; }
-        }
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        internal override void Cloned() { onValueChanged = new ToggleEvent(); }
+
         bool on;
         // Setting a different value notifies onValueChanged with the new value.
         public bool isOn
