@@ -27,20 +27,7 @@ public class Shop : MonoSingleton<Shop>
         LoadProducts();
     }
 
-    /// <summary>
-    /// Loaded on first use too, so the catalogue is there even before Awake has run.
-    /// </summary>
-    public List<Product> Products
-    {
-        get
-        {
-            if (products == null)
-            {
-                LoadProducts();
-            }
-            return products;
-        }
-    }
+    public List<Product> Products { get { return products; } }
 
     private void LoadProducts()
     {

@@ -68,8 +68,6 @@ namespace UnityEngine
             ignoredLayers[layer2, layer1] = ignore;
         }
 
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignoredLayers[layer1, layer2];
-
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity,
                                            int layerMask = DefaultRaycastLayers)
         {
