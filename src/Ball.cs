@@ -117,7 +117,7 @@ public class Ball : MonoBehaviour
 
     /// <summary>
     /// Rolls along the floor to the first landed ball; NumBallsHome rises on arrival. A clone sent
-    /// home becomes an ordinary ball.
+    /// home becomes an ordinary ball, set on the floor first so no block stands in its way.
     /// </summary>
     public void GoHome()
     {
@@ -125,6 +125,7 @@ public class Ball : MonoBehaviour
         isFalling = false;
         isLaunched = false;
         Stop();
+        transform.position = new Vector3(transform.position.x, GameController.Instance.StopPosY, transform.position.z);
         isGoingHome = true;
     }
 

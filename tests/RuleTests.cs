@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The rules that the jobs rest on: the grid's rows, saving, the ball counts, and the two faults of
-// issue 5.
+// The rules that the jobs rest on: the grid's rows, saving, the ball counts, the two faults of
+// issue 5 and the two rounds of issue 9 that never ended.
 public class RuleTests : GameTest
 {
     [Fact]
@@ -77,5 +77,44 @@ public class RuleTests : GameTest
         Engine.Wait(1f);
         Assert.False(gc.IsGameOver);
         Assert.Empty(Children("Clone"));
+    }
+
+    [Fact]
+    public void ACloneHeldAboveABlockStillGoesHomeAndTheLevelRises()
+    {
+        Start();
+        ClearBlocks();
+        Place(1, Vector2.zero);
+        Shoot(0, 1);
+        Engine.Wait(0.3f);
+        Ball first = gc.Ballz[0], clone = Assert.Single(Balls(), b => b.IsClone);
+        clone.Rb.gravityScale = 0f;
+        clone.Rb.velocity = Vector2.zero;
+        clone.transform.position = new Vector3(0, 1, 0);
+        while (first.Rb.velocity.y > 0 || first.transform.position.y > -3.5f) Engine.Frame();
+        Place(0, new Vector2(0, -2), 100);
+        WaitRound();
+        Assert.Equal(2, gc.Level);
+        Assert.Equal(new Vector3(0, gc.StopPosY, 0), clone.transform.position);
+    }
+
+    [Fact]
+    public void ABallGoesThroughStackedPortalsOnceARound()
+    {
+        Start();
+        ClearBlocks();
+        gc.Level = 9;
+        gc.NextLevel();
+        Engine.Wait(1f);
+        foreach (Transform block in Children("Block")) Object.Destroy(block.gameObject);
+        List<Transform> portals = Children("Portal");
+        portals[0].position = new Vector3(0, -1, 0);
+        portals[1].position = new Vector3(0, 2, 0);
+        Shoot(0, 1);
+        Ball ball = gc.Ballz[0];
+        ball.transform.position = new Vector3(0, 0.5f, 0);
+        ball.Rb.velocity = new Vector2(0, -ball.Rb.velocity.magnitude);
+        WaitRound();
+        Assert.Equal(11, gc.Level);
     }
 }
