@@ -31,7 +31,19 @@ public static class Host
         string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return "";
         string arg = words.Length > 1 ? words[1].Trim() : "";
-        switch (words[0])
+        try
+        {
+            return Do(words[0], arg);
+        }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is InvalidCastException || e is ArgumentException || e is OverflowException)
+        {
+            return "Bad value for " + words[0] + ": " + arg + "\n";
+        }
+    }
+
+    static string Do(string command, string arg)
+    {
+        switch (command)
         {
             case "down":
             case "move":
@@ -63,12 +75,41 @@ public static class Host
                 return State();
             case "show":
                 return State();
+            case "inspect":
+                GameObject go = Find(arg);
+                if (go == null) return "No object named " + arg + "\n";
+                StringBuilder sb = new StringBuilder();
+                Inspect(go.transform, "", sb);
+                return sb.ToString();
             case "quit":
                 Engine.quit = true;
                 return "";
             default:
-                return "Unknown command: " + words[0] + "\n";
+                return "Unknown command: " + command + "\n";
         }
+    }
+
+    // The object and, indented, each of its children: what their components would show on screen.
+    static void Inspect(Transform t, string indent, StringBuilder sb)
+    {
+        sb.Append(indent + t.name + (t.gameObject.activeSelf ? " active" : " inactive") + " at " + t.position + " scale " + t.localScale);
+        foreach (Component c in Engine.components.ToArray())
+        {
+            if (c.destroyed || c.gameObject != t.gameObject) continue;
+            if (c is SpriteRenderer sr) sb.Append("; sprite " + (sr.sprite == null ? "none" : sr.sprite.name) + " " + sr.color + " order " + sr.sortingOrder + (sr.enabled ? "" : " disabled"));
+            if (c is LineRenderer line)
+            {
+                sb.Append("; line" + (line.enabled ? "" : " disabled"));
+                for (int i = 0; i < line.positionCount; i++) sb.Append(" " + line.GetPosition(i));
+            }
+            if (c is Text text) sb.Append("; text \"" + text.text + "\" " + text.color);
+            if (c is TextMeshPro tmp) sb.Append("; text \"" + tmp.text + "\" " + tmp.color);
+            if (c is Image image) sb.Append("; image " + image.color);
+            if (c is AudioSource audio) sb.Append("; played " + string.Join(", ", audio.played));
+            if (c is ParticleSystem particles) sb.Append("; particles " + (particles.isPlaying ? "playing" : "stopped"));
+        }
+        sb.AppendLine();
+        foreach (Transform child in t) Inspect(child, indent + "  ", sb);
     }
 
     static string Step()
@@ -155,7 +196,7 @@ public static class Host
             foreach (SmartBlock block in AllOf<SmartBlock>()) sb.AppendLine("SmartBlock row " + block.rowIndex + " at " + block.transform.position);
             return sb.ToString();
         }
-        sb.AppendLine("Level " + Text("Score") + ", blocks " + Text("BlockScore") + ", best level " + Text("Best") + ", best blocks " + Text("BlockBest"));
+        sb.AppendLine("Level " + Text("Score") + ", blocks " + Text("BlockScore") + ", best level " + Text("Best") + ", best blocks " + Text("BlockBest") + ", time scale " + Time.timeScale.ToString(CultureInfo.InvariantCulture));
         TextMeshPro count = Find("BallCount").GetComponent<TextMeshPro>();
         sb.AppendLine("Balls " + (count.enabled ? count.text : "-") + ", coins " + Text("Coins"));
         List<string> panels = new List<string>();
@@ -167,7 +208,9 @@ public static class Host
         foreach (Transform child in BlockController.Instance.transform)
         {
             Block block = child.GetComponent<Block>();
-            sb.AppendLine("  " + child.tag + " at " + child.position + (block != null ? " health " + block.Health : ""));
+            bool glow = false;
+            foreach (Transform part in child) glow |= part.CompareTag("Glow") && part.gameObject.activeSelf;
+            sb.AppendLine("  " + child.tag + " at " + child.position + (block != null ? " health " + block.Health : "") + (glow ? " glow" : ""));
         }
         return sb.ToString();
     }

@@ -133,7 +133,7 @@ namespace UnityEngine
                 rb.velocity = v;
             }
 
-            // 2. Find the touching pairs, then send the enter/exit messages.
+            // 2. Find the touching pairs, then send the enter messages.
             var messages = new List<(GameObject go, string name, object arg)>();
             for (int i = 0; i < cols.Count; i++)
             {
@@ -156,12 +156,6 @@ namespace UnityEngine
                         messages.Add((b.gameObject, "OnCollisionEnter2D", new Collision2D(a)));
                     }
                 }
-            }
-            foreach ((Collider2D a, Collider2D b) in touching)
-            {
-                if (now.Contains((a, b)) || !IsLive(a) || !IsLive(b) || !(a.isTrigger || b.isTrigger)) continue;
-                messages.Add((a.gameObject, "OnTriggerExit2D", b));
-                messages.Add((b.gameObject, "OnTriggerExit2D", a));
             }
             touching = now;
             foreach (var m in messages) Engine.Send(m.go, m.name, m.arg);
