@@ -31,24 +31,14 @@ public static class Host
         string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return "";
         string arg = words.Length > 1 ? words[1].Trim() : "";
-        try
-        {
-            return Do(words[0], arg);
-        }
-        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is InvalidCastException || e is ArgumentException || e is OverflowException)
-        {
-            return "Bad value for " + words[0] + ": " + arg + "\n";
-        }
-    }
-
-    static string Do(string command, string arg)
-    {
-        switch (command)
+        switch (words[0])
         {
             case "down":
             case "move":
                 string[] xy = arg.Split(' ');
-                Input.position = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0);
+                float x = 0, y = 0;
+                if (xy.Length != 2 || !Number(xy[0], out x) || !Number(xy[1], out y)) return Bad(words[0], arg);
+                Input.position = new Vector3(x, y, 0);
                 Input.held = true;
                 Engine.Frame();
                 return "";
@@ -69,9 +59,18 @@ public static class Host
             case "menu":
                 return Menu(arg) ? "" : "No context menu item " + arg + "\n";
             case "set":
-                return SetField(arg) ? "" : "No field " + arg + "\n";
+                try
+                {
+                    return SetField(arg) ? "" : "No field " + arg + "\n";
+                }
+                catch (Exception e) when (e is FormatException || e is InvalidCastException || e is ArgumentException || e is OverflowException)
+                {
+                    return Bad(words[0], arg);
+                }
             case "wait":
-                Engine.Wait(float.Parse(arg, CultureInfo.InvariantCulture));
+                float seconds;
+                if (!Number(arg, out seconds)) return Bad(words[0], arg);
+                Engine.Wait(seconds);
                 return State();
             case "show":
                 return State();
@@ -85,8 +84,18 @@ public static class Host
                 Engine.quit = true;
                 return "";
             default:
-                return "Unknown command: " + command + "\n";
+                return "Unknown command: " + words[0] + "\n";
         }
+    }
+
+    static bool Number(string text, out float value)
+    {
+        return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+    }
+
+    static string Bad(string command, string arg)
+    {
+        return "Bad value for " + command + ": " + arg + "\n";
     }
 
     // The object and, indented, each of its children: what their components would show on screen.
