@@ -16,6 +16,9 @@ public class Block : MonoBehaviour
     private void OnCollisionEnter2D(Collision2D collision)
     {
         AudioManager.Instance.PlaySound("Block");
+        // A block already broken this step is only removed at the end of the frame; a second ball
+        // hitting it then neither breaks nor scores it again.
+        if (health <= 0) return;
         // Each hit removes currBlockHealth rather than 1.
         health -= GameController.Instance.currBlockHealth;
         if (health <= 0)

@@ -450,8 +450,9 @@ public class BlockController : MonoSingleton<BlockController>
         // which blocks the next level and is then cleared.
         if (rnd.Next(3) == 0 && !coinAdded && startAvailable.Count > 0)
         {
-            System.Random r = new System.Random();
-            int rInt = r.Next(startAvailable.Count);
+            // The cell is drawn from the same generator as the chance, as two made in the same
+            // instant would share a seed.
+            int rInt = rnd.Next(startAvailable.Count);
             int _rInt = rInt;
             // Z of -1 places the coin in front of the blocks.
             Instantiate(coin, startAvailable[_rInt] += new Vector3(0f, 0f, -1f), Quaternion.identity, transform);

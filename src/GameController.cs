@@ -187,16 +187,15 @@ public class GameController : MonoSingleton<GameController>
 
 	void LoadAchievements()
 	{
-		if (PlayGamesPlatform.Instance.localUser.authenticated)
-		{
-			levelAchievements = new List<string>();
-			levelAchievements.Add("YOUR_ACHIEVEMENT_LEVEL_1_ID");
-			levelAchievements.Add("YOUR_ACHIEVEMENT_LEVEL_2_ID");
-			levelAchievements.Add("YOUR_ACHIEVEMENT_LEVEL_3_ID");
-			levelAchievements.Add("YOUR_ACHIEVEMENT_LEVEL_4_ID");
-			levelAchievements.Add("YOUR_ACHIEVEMENT_LEVEL_5_ID");
-			levelAchievements.Add("YOUR_ACHIEVEMENT_LEVEL_20_ID");
-		}
+		// The list is made whether or not the player is signed in yet, as the places that use it
+		// check sign-in themselves.
+		levelAchievements = new List<string>();
+		levelAchievements.Add("YOUR_ACHIEVEMENT_LEVEL_1_ID");
+		levelAchievements.Add("YOUR_ACHIEVEMENT_LEVEL_2_ID");
+		levelAchievements.Add("YOUR_ACHIEVEMENT_LEVEL_3_ID");
+		levelAchievements.Add("YOUR_ACHIEVEMENT_LEVEL_4_ID");
+		levelAchievements.Add("YOUR_ACHIEVEMENT_LEVEL_5_ID");
+		levelAchievements.Add("YOUR_ACHIEVEMENT_LEVEL_20_ID");
 	}
 
     void Update()

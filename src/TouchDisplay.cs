@@ -141,7 +141,7 @@ public class TouchDisplay : MonoBehaviour {
     if(touchDrag.position.y > transform.position.y)
     {
       Ray2D ray = new Ray2D(transform.position, touchDrag.position - transform.position);
-      Vector2 newTouchDragPost = ray.GetPoint(Vector2.Distance(transform.position, mobileInput.currPositionWorld));
+      Vector2 newTouchDragPost = ray.GetPoint(Vector2.Distance(transform.position, touchDrag.position));
       newTouchDragPost.y = transform.position.y;
       touchDrag.position = newTouchDragPost;
       cancelText.color = cancelTextColour;

@@ -39,6 +39,8 @@ public class PlayTests : GameTest
         Assert.Equal(new Color(1f, 0.3f, 0.3f, 1f), Find("CancelText").GetComponent<TextMeshPro>().color);
         Assert.All(dots, d => Assert.False(d.enabled));
         Assert.False(aim.enabled);
+        Run("up", "down 10 960", "move 1070 1500", "move 1070 1500");
+        Assert.True(Vector2.Distance(Find("TouchDisplay").transform.position, Find("TouchDrag").transform.position) <= 5f);
     }
 
     [Fact]
