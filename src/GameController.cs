@@ -508,7 +508,7 @@ public class GameController : MonoSingleton<GameController>
 
 	void ResetBlocksAndBalls()
 	{
-		MonoSingleton<BlockController>.Instance.ResetBlocks();
+		BlockController.Instance.ResetBlocks();
 		foreach(Transform child in ballWrapper)
 		{
 			Destroy(child.gameObject);
@@ -544,7 +544,7 @@ public class GameController : MonoSingleton<GameController>
 		UpdateNumBallsText(ballz.Count);
 
 		ResetLevel();
-		MonoSingleton<BlockController>.Instance.SetupBlocks();
+		BlockController.Instance.SetupBlocks();
 		SetScore(++level);
 
 		swipeTutorial.SetActive(true);
@@ -665,7 +665,7 @@ public class GameController : MonoSingleton<GameController>
 	{
 		ResetLevel();
 		UpdateNumBallsText(ballz.Count);
-		MonoSingleton<BlockController>.Instance.SetupBlocks();
+		BlockController.Instance.SetupBlocks();
 		// After a game over the level is not advanced; the score is only refreshed, so a rewarded
 		// continue keeps the same level number.
 		if(!isGameOver)
@@ -794,7 +794,7 @@ public class GameController : MonoSingleton<GameController>
 
 	public void OnReward()
 	{
-		MonoSingleton<BlockController>.Instance.RemoveBlocksOnReward();
+		BlockController.Instance.RemoveBlocksOnReward();
 		gameOverPanel.SetActive(false);
 		isGameOver = false;
 	}
@@ -976,7 +976,7 @@ public class GameController : MonoSingleton<GameController>
 		data.numRewardsWatched = numRewardsWatched;
 		data.activeBall = activeBall;
 
-		data.blockData = MonoSingleton<BlockController>.Instance.GetBlockData();
+		data.blockData = BlockController.Instance.GetBlockData();
 
 		SaveLoad.Save (data);
 	}
@@ -1021,7 +1021,7 @@ public class GameController : MonoSingleton<GameController>
 				CheckForNewBallz();
 				UpdateNumBallsText(data.numBalls);
 
-				MonoSingleton<BlockController>.Instance.SetupFromGameData(data);
+				BlockController.Instance.SetupFromGameData(data);
 
 				Debug.Log("activeBall:" + data.activeBall);
 				// The saved ball is matched to a shop product by name. If no product matches, the
@@ -1042,7 +1042,7 @@ public class GameController : MonoSingleton<GameController>
 
 		//Load Coins
 		SaveLoad.LoadCoins();
-		MonoSingleton<PiggyBank>.Instance.BankCurrency = SaveLoad.currency;
+		PiggyBank.Instance.BankCurrency = SaveLoad.currency;
 	}
 
 	public void ApplyProduct(Product p)
@@ -1052,7 +1052,7 @@ public class GameController : MonoSingleton<GameController>
 		{
 			ColorUtility.TryParseHtmlString(p.attributes["colour"], out ballColour);
 			SetBallColour(ballColour);
-			SetBallSprite(MonoSingleton<GameController>.Instance.ballSprites[0]);
+			SetBallSprite(GameController.Instance.ballSprites[0]);
 		}
 		else if(p.type == "BALL_SPR")
 		{
@@ -1061,7 +1061,7 @@ public class GameController : MonoSingleton<GameController>
 			// If the index fails to parse, it becomes 0 and the first sprite is
 			// used.
 			int.TryParse(p.attributes["index"], out index);
-			SetBallSprite(MonoSingleton<GameController>.Instance.ballSprites[index]);
+			SetBallSprite(GameController.Instance.ballSprites[index]);
 		}
 	}
 }

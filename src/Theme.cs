@@ -11,10 +11,10 @@ public class Theme : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
     // The stage backdrop sits at the grid's top-right point, 8 units further back in z.
-    Vector3 topRight = MonoSingleton<GameGrid>.Instance.GetPoint("mainTopRight");
+    Vector3 topRight = GameGrid.Instance.GetPoint("mainTopRight");
     GameObject spriteGO = new GameObject();
     spriteGO.name = "StageObj";
-    spriteGO.transform.parent = MonoSingleton<GameGrid>.Instance.transform;
+    spriteGO.transform.parent = GameGrid.Instance.transform;
     spriteGO.transform.position = topRight + new Vector3(0, 0, 8);
     SpriteRenderer spriteRenderer = spriteGO.AddComponent<SpriteRenderer>();
     // A missing Resources asset leaves the sprite empty rather than failing.

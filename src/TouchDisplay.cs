@@ -75,7 +75,7 @@ public class TouchDisplay : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		if(touchOverlay && MonoSingleton<GameController>.Instance.enableAim && !MonoSingleton<GameController>.Instance.BallLaunched)
+		if(touchOverlay && GameController.Instance.enableAim && !GameController.Instance.BallLaunched)
     {
       if(!validStart && inputTarget != null && mobileInput.hold)
       {
