@@ -39,7 +39,7 @@ public class BallGuide : MonoBehaviour
 
         for (int i = 0; i < numGuideBalls; i++)
         {
-            float percent = (float)(i + 1) / (float)numGuideBalls;
+            float percent = (float)(i + 1) / numGuideBalls;
 
             // Dots are spaced evenly up to a tenth of the clamped swipe. With 15 dots and a pull
             // of 95, the last dot sits 9.5 units out.

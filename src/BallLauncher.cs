@@ -57,8 +57,7 @@ public class BallLauncher : MonoBehaviour
         // Floating mode allows at most maxLaunched (50) spawned balls in total.
         if (floating && numLaunched >= maxLaunched) { return; }
 
-        Vector3 swipeDelta = mobileInput.swipeDelta;
-        sd = swipeDelta;
+        sd = mobileInput.swipeDelta;
         // The delta is inverted so that pulling back aims forward, like a slingshot.
         sd.Set(-sd.x, -sd.y, sd.z);
         

@@ -453,9 +453,8 @@ public class BlockController : MonoSingleton<BlockController>
             // The cell is drawn from the same generator as the chance, as two made in the same
             // instant would share a seed.
             int rInt = rnd.Next(startAvailable.Count);
-            int _rInt = rInt;
             // Z of -1 places the coin in front of the blocks.
-            Instantiate(coin, startAvailable[_rInt] += new Vector3(0f, 0f, -1f), Quaternion.identity, transform);
+            Instantiate(coin, startAvailable[rInt] + new Vector3(0f, 0f, -1f), Quaternion.identity, transform);
 
             coinAdded = true;
         }

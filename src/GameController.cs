@@ -201,7 +201,7 @@ public class GameController : MonoSingleton<GameController>
     void Update()
 	{
 	    if (Input.GetKeyDown(KeyCode.Escape))
-		    if(pauseGamePanel.activeSelf) UnityEngine.Application.Quit();
+		    if(pauseGamePanel.activeSelf) Application.Quit();
 		    else if(shopGamePanel.activeSelf) ToggleShopPanel(false);
 		    else Pause();
 

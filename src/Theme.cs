@@ -18,7 +18,7 @@ public class Theme : MonoBehaviour {
     spriteGO.transform.position = topRight + new Vector3(0, 0, 8);
     SpriteRenderer spriteRenderer = spriteGO.AddComponent<SpriteRenderer>();
     // A missing Resources asset leaves the sprite empty rather than failing.
-    Sprite imageSprite = Resources.Load("Themes/" + actveTheme + "/Stage", typeof(Sprite)) as Sprite;;
+    Sprite imageSprite = Resources.Load("Themes/" + actveTheme + "/Stage", typeof(Sprite)) as Sprite;
     spriteRenderer.sprite = imageSprite;
     spriteRenderer.color = new Color32(80, 80, 80, 200);
     spriteRenderer.sortingOrder = -4;
