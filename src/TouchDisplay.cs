@@ -128,7 +128,7 @@ public class TouchDisplay : MonoBehaviour {
   void CalculateWidths()
   {
     distance = Vector2.Distance(transform.position, touchDrag.position);
-    float temp;
+    float step;
 
     if(distance > maxDistance)
     {
@@ -153,7 +153,7 @@ public class TouchDisplay : MonoBehaviour {
 
     // Point spacing. Distance 3 with 10 positions gives a step of 1.3. MoveTowards stops at the
     // marker, so points 3 onwards sit on it.
-    temp = (distance / positions) + 1;
+    step = (distance / positions) + 1;
 
     for (int i = 0; i < positions; i++)
     {
@@ -163,7 +163,7 @@ public class TouchDisplay : MonoBehaviour {
       }
       else
       {
-        lr.SetPosition(i, Vector3.MoveTowards(transform.position, touchDrag.position, i * temp));
+        lr.SetPosition(i, Vector3.MoveTowards(transform.position, touchDrag.position, i * step));
       }
     }
 
