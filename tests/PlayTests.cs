@@ -5,7 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// One test a job of shared/JOBS.md (Playing 1 to 15), through the scene as start/ joins it.
+// Play: aiming, launching, hits, pickups and the end of a round, through the scene as start/
+// joins it.
 public class PlayTests : GameTest
 {
     [Fact]

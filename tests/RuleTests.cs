@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The rules that the jobs rest on: the grid's rows, saving, the ball counts, the two faults of
-// issue 5 and the two rounds of issue 9 that never ended.
+// The rules that play rests on: the grid's rows, saving, the ball counts, rewards, pickups in the
+// dead zone, and rounds with a clone or stacked portals that must still end.
 public class RuleTests : GameTest
 {
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// One test a job of shared/JOBS.md (16 to 28), through the scene as start/ joins it.
+// The screens, settings and side pieces around play, through the scene as start/ joins it.
 public class ScreenTests : GameTest
 {
     [Fact]
